@@ -19,6 +19,12 @@ namespace UnityEngine
         internal static int frameCount;
         static List<(GameObject gameObject, double at)> destroys = new List<(GameObject, double)>();
 
+        // Host call: every object of the scene and those kept across loads, in creation order.
+        public static IReadOnlyList<GameObject> Objects
+        {
+            get { return objects; }
+        }
+
         public static void Frame()
         {
             frameCount++;
