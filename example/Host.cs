@@ -42,12 +42,12 @@ public static class Host
                     Call(words[1], words.Length > 2 ? words[2] : null);
                     return Status();
                 case "slide":
-                    FindAny(words[1]).GetComponent<Slider>().value = Number(words[2]);
+                    FindAny(string.Join(" ", words[1..^1])).GetComponent<Slider>().value = Number(words[^1]);
                     return Status();
                 case "show":
-                    return Show(FindAny(words[1]));
+                    return Show(FindAny(string.Join(" ", words.Skip(1))));
                 case "move":
-                    FindAny(words[1]).transform.position = new Vector3(Number(words[2]), Number(words[3]));
+                    FindAny(string.Join(" ", words[1..^2])).transform.position = new Vector3(Number(words[^2]), Number(words[^1]));
                     return Status();
                 case "prefs":
                     return string.Join(Environment.NewLine, PlayerPrefs.entries.Select(e => $"{e.Key} = {e.Value}"));
@@ -61,7 +61,7 @@ public static class Host
             Input.ReleaseKey(key);
             return Status();
         }
-        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException || e is NullReferenceException)
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException || e is NullReferenceException || e is InvalidOperationException)
         {
             return $"Cannot read '{line}': {e.Message}";
         }

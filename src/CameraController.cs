@@ -137,12 +137,13 @@ public class CameraController : MonoBehaviour
 
     IEnumerator ScaleCameraOverTime(float startSize, float endSize)
     {
-        // 21 steps of 0.05 at about 0.01 s each; float drift can skip the exact final step, so the
-        // end size may be reached only approximately.
+        // Steps of 0.05 at about 0.01 s each; float drift can skip the final step, so the end size
+        // is set once the loop is done.
         for (float scaleFraction = 0; scaleFraction <= 1; scaleFraction += 0.05f) {
             Camera.main.orthographicSize = Mathf.Lerp(startSize, endSize, scaleFraction);
             yield return new WaitForSeconds(0.01f);
         }
+        Camera.main.orthographicSize = endSize;
     }
 
     /* Updates the camera position and angle according to the given trauma 
