@@ -115,12 +115,13 @@ public static class Host
         string status = $"scene={SceneManager.GetActiveScene().name} t={Time.time:F2} timeScale={Time.timeScale}";
         GameObject player = GameObject.Find("Player");
         GameObject canvas = GameObject.Find("Canvas");
-        if (player == null || canvas == null)
+        PlayerController controller = player?.GetComponent<PlayerController>();
+        PlayerMovement movement = controller?.GetPlayerMovement();
+        // A level that has not run its first frame yet shows only the scene.
+        if (movement == null || canvas == null)
         {
             return status;
         }
-        PlayerController controller = player.GetComponent<PlayerController>();
-        PlayerMovement movement = controller.GetPlayerMovement();
         bool grounded = (bool)typeof(PlayerMovement).GetField("isGrounded", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(movement);
         string open = string.Join(",", Panels.Where(p => canvas.transform.Find(p).gameObject.activeSelf));
         return status + $" form={controller.GetCurrentForm()} colour={Name(controller.GetCurrentColor())} layer={movement.gameObject.layer}"
