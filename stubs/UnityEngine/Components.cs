@@ -77,11 +77,6 @@ namespace UnityEngine
         {
             bools[name] = value;
         }
-
-        public bool GetBool(string name)
-        {
-            return bools.TryGetValue(name, out bool value) && value;
-        }
     }
 
     public class AudioClip : Object
@@ -174,7 +169,7 @@ namespace UnityEngine.Audio
 namespace TMPro
 {
     // The scripts import this namespace and use nothing from it.
-    internal class TextMeshProUGUI
+    internal static class Placeholder
     {
     }
 }

@@ -12,7 +12,7 @@ namespace UnityEngine
     /// </summary>
     public static class Engine
     {
-        public const float FrameSeconds = 1f / 60f;
+        const float FrameSeconds = 1f / 60f;
 
         internal static List<GameObject> objects = new List<GameObject>();
         internal static bool building;

@@ -40,7 +40,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
 
         public Rigidbody2D attachedRigidbody
         {
@@ -49,7 +48,7 @@ namespace UnityEngine
 
         public Bounds bounds
         {
-            get { return new Bounds((Vector2)transform.position + offset, Size); }
+            get { return new Bounds(transform.position, Size); }
         }
 
         internal virtual Vector2 Size
@@ -85,7 +84,6 @@ namespace UnityEngine
 
     public struct ContactPoint2D
     {
-        public Vector2 point;
         public Vector2 normal;
     }
 
@@ -103,7 +101,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
         public float distance;
     }
 
@@ -122,7 +119,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public static Vector2 gravity = new Vector2(0, -9.81f);
+        static readonly Vector2 Gravity = new Vector2(0, -9.81f);
 
         const float Touch = 0.001f;
         const float MaxMove = 0.25f;
@@ -150,10 +147,10 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                body.velocity += (gravity * body.gravityScale + body.force / body.mass) * dt;
+                body.velocity += (Gravity * body.gravityScale + body.force / body.mass) * dt;
                 body.force = Vector2.zero;
                 Vector2 move = body.velocity * dt;
-                int steps = (int)Math.Ceiling(move.magnitude / MaxMove);
+                int steps = Math.Max(1, (int)Math.Ceiling(move.magnitude / MaxMove));
                 for (int i = 0; i < steps; i++)
                 {
                     body.transform.position += (Vector3)(move / steps);
@@ -247,8 +244,7 @@ namespace UnityEngine
                 Vector2 overlap = Overlap(a, b);
                 Vector2 normal = overlap.x < overlap.y ? new Vector2(a.center.x < b.center.x ? -1 : 1, 0)
                                                        : new Vector2(0, a.center.y < b.center.y ? -1 : 1);
-                Vector2 point = new Vector2(Math.Max(a.min.x, b.min.x) + overlap.x / 2, Math.Max(a.min.y, b.min.y) + overlap.y / 2);
-                ContactPoint2D[] points = phase == "Enter" ? new[] { new ContactPoint2D { point = point, normal = normal } } : new ContactPoint2D[0];
+                ContactPoint2D[] points = phase == "Enter" ? new[] { new ContactPoint2D { normal = normal } } : new ContactPoint2D[0];
                 argument = new Collision2D { collider = other, contacts = points };
             }
             string message = (trigger ? "OnTrigger" : "OnCollision") + phase + "2D";
@@ -280,7 +276,7 @@ namespace UnityEngine
                 if ((contactFilter.useTriggers || !collider.isTrigger) && layerPasses && overlap.x >= 0 && overlap.y >= 0)
                 {
                     Vector2 toCollider = (Vector2)collider.bounds.center - origin;
-                    results.Add(new RaycastHit2D { collider = collider, point = collider.bounds.center, distance = Math.Max(0, toCollider.magnitude) });
+                    results.Add(new RaycastHit2D { collider = collider, distance = toCollider.magnitude });
                 }
             }
             results.Sort((x, y) => x.distance.CompareTo(y.distance));
