@@ -69,6 +69,22 @@ public class LevelTests : GameTest
     }
 
     [Fact]
+    public void PushBlockSparesAPlayerOfItsColourAndADeadOne()
+    {
+        Load();
+        Run("move InkMan 4 0.5", "wait 2", "move InkMan 6 0.5", "wait 2", "LeftControl", "wait 20", "LeftControl", "wait 20");
+        Run("move InkMan 19.9 0.5", "RightArrow 3", "wait 1");
+        Assert.Equal(5f, Body.velocity.x);
+        Assert.True(PlayerMovement.isMovementEnabled);
+
+        Run("wait 760", "move InkMan 19.9 0.5", "wait 1");
+        Movement.Die();
+        Run("move InkMan 20.5 0.5", "wait 2");
+        Assert.True(PlayerMovement.isMovementEnabled);
+        Assert.Null(GameObject.Find("PushBackSound(Clone)"));
+    }
+
+    [Fact]
     public void HazardKillsOnceAndRespawnsAtTheLastRespawnPoint()
     {
         Load();
