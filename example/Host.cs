@@ -61,9 +61,13 @@ public static class Host
             Input.ReleaseKey(key);
             return Status();
         }
-        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException || e is NullReferenceException || e is InvalidOperationException)
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException || e is NullReferenceException)
         {
             return $"Cannot read '{line}': {e.Message}";
+        }
+        catch (TargetInvocationException e)
+        {
+            return $"'{line}' failed: {e.InnerException.Message}";
         }
     }
 
@@ -84,9 +88,11 @@ public static class Host
     static void Call(string target, string argument)
     {
         string[] parts = target.Split('.');
-        Component component = Engine.Objects.Where(o => o.activeInHierarchy)
-            .SelectMany(o => o.GetComponentsInChildren<MonoBehaviour>()).First(c => c.GetType().Name == parts[0]);
-        MethodInfo method = component.GetType().GetMethod(parts[1]);
+        Component component = Engine.Objects.SelectMany(o => o.GetComponentsInChildren<MonoBehaviour>())
+            .FirstOrDefault(c => c.gameObject.activeInHierarchy && c.GetType().Name == parts[0])
+            ?? throw new ArgumentException($"no active {parts[0]} in the scene");
+        MethodInfo method = component.GetType().GetMethod(parts[1])
+            ?? throw new ArgumentException($"{parts[0]} has no method {parts[1]}");
         ParameterInfo[] parameters = method.GetParameters();
         object[] arguments = parameters.Length == 0 ? null
             : new[] { Convert.ChangeType(argument, parameters[0].ParameterType, CultureInfo.InvariantCulture) };
@@ -98,7 +104,8 @@ public static class Host
     {
         string[] parts = path.Split('/', 2);
         GameObject found = Engine.Objects.FirstOrDefault(o => o.name == parts[0] && (parts.Length == 1 || o.transform.parent == null));
-        return parts.Length == 1 ? found : found.transform.Find(parts[1]).gameObject;
+        return (parts.Length == 1 ? found : found?.transform.Find(parts[1])?.gameObject)
+            ?? throw new ArgumentException($"no object {path} in the scene");
     }
 
     static string Show(GameObject gameObject)
