@@ -45,14 +45,14 @@ public static class Host
                     FindAny(string.Join(" ", words[1..^1])).GetComponent<Slider>().value = Number(words[^1]);
                     return Status();
                 case "show":
-                    return Show(FindAny(string.Join(" ", words.Skip(1))));
+                    return Show(FindAny(string.Join(" ", words[1..])));
                 case "move":
                     FindAny(string.Join(" ", words[1..^2])).transform.position = new Vector3(Number(words[^2]), Number(words[^1]));
                     return Status();
                 case "prefs":
                     return string.Join(Environment.NewLine, PlayerPrefs.entries.Select(e => $"{e.Key} = {e.Value}"));
             }
-            if (!Enum.TryParse(words[0], out KeyCode key) || key == KeyCode.None)
+            if (!char.IsLetter(words[0][0]) || !Enum.TryParse(words[0], out KeyCode key) || key == KeyCode.None)
             {
                 return $"Cannot read '{line}': commands are KEY [frames], wait N, call Type.Method [arg], slide Path value, show Name, move Name x y, prefs.";
             }
