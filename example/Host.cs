@@ -88,7 +88,8 @@ public static class Host
     static void Call(string target, string argument)
     {
         string[] parts = target.Split('.');
-        Component component = Engine.Objects.SelectMany(o => o.GetComponentsInChildren<MonoBehaviour>())
+        Component component = Engine.Objects.Where(o => o.transform.parent == null)
+            .SelectMany(o => o.GetComponentsInChildren<MonoBehaviour>())
             .FirstOrDefault(c => c.gameObject.activeInHierarchy && c.GetType().Name == parts[0])
             ?? throw new ArgumentException($"no active {parts[0]} in the scene");
         MethodInfo method = component.GetType().GetMethod(parts[1])

@@ -199,12 +199,13 @@ namespace UnityEngine
         static void UpdateContacts(List<Collider2D> colliders)
         {
             var now = new List<(Collider2D a, Collider2D b)>();
+            Rigidbody2D[] bodies = colliders.Select(c => c.attachedRigidbody).ToArray();
             for (int i = 0; i < colliders.Count; i++)
             {
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider2D a = colliders[i], b = colliders[j];
-                    Rigidbody2D bodyA = a.attachedRigidbody, bodyB = b.attachedRigidbody;
+                    Rigidbody2D bodyA = bodies[i], bodyB = bodies[j];
                     Vector2 overlap = Overlap(a.bounds, b.bounds);
                     if ((bodyA != null || bodyB != null) && bodyA != bodyB && overlap.x >= -Touch && overlap.y >= -Touch)
                     {
