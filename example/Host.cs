@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Audio;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -112,10 +113,27 @@ public static class Host
     static string Show(GameObject gameObject)
     {
         SpriteRenderer sprite = gameObject.GetComponent<SpriteRenderer>();
+        Text text = gameObject.GetComponent<Text>();
+        Image image = gameObject.GetComponent<Image>();
+        Camera camera = gameObject.GetComponent<Camera>();
+        SetAudioVolume audio = gameObject.GetComponent<SetAudioVolume>();
         string colliders = string.Join(",", gameObject.GetComponentsInChildren<Collider2D>().Select(c => c.name + ":" + c.enabled));
         return $"{gameObject.name} active={gameObject.activeInHierarchy} pos={(Vector2)gameObject.transform.position}"
-            + (sprite == null ? "" : $" sprite={Name(sprite.color)} shown={sprite.enabled}")
+            + (sprite == null ? "" : $" sprite={Name(sprite.color)} shown={sprite.enabled} flipX={sprite.flipX}")
+            + (text == null ? "" : $" text=\"{text.text}\"")
+            + (image == null ? "" : $" image={image.sprite?.name}")
+            + (camera == null ? "" : $" size={camera.orthographicSize.ToString("F2", CultureInfo.InvariantCulture)}")
+            + (audio == null ? "" : $" mixer={Volumes(audio.mixer)}")
             + (colliders == "" ? "" : $" colliders={colliders}");
+    }
+
+    static string Volumes(AudioMixer mixer)
+    {
+        return string.Join(",", new[] { "MasterVolume", "EffectsVolume", "MusicVolume" }.Select(name =>
+        {
+            mixer.GetFloat(name, out float value);
+            return name + ":" + value.ToString("F2", CultureInfo.InvariantCulture);
+        }));
     }
 
     public static string Status()

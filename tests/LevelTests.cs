@@ -29,7 +29,7 @@ public class LevelTests : GameTest
         Run("move InkMan 7 0.5", "RightArrow 40");
         Assert.True(Movement.transform.position.x < 8.6f);
         TakeRed();
-        Assert.Contains("sprite=RGBA(1.000, 0.000, 0.000, 0.500) shown=True colliders=RedWall:False", Run("show RedWall"));
+        Assert.Contains("sprite=RGBA(1.000, 0.000, 0.000, 0.500) shown=True flipX=False colliders=RedWall:False", Run("show RedWall"));
         Run("move InkMan 7 0.5", "RightArrow 40");
         Assert.True(Movement.transform.position.x > 9.5f);
     }
@@ -104,9 +104,9 @@ public class LevelTests : GameTest
     {
         Load();
         Run("wait 130");
-        Assert.Contains("shown=False colliders=TimedGeyser:False", Run("show TimedGeyser"));
+        Assert.Contains("shown=False flipX=False colliders=TimedGeyser:False", Run("show TimedGeyser"));
         Run("wait 120");
-        Assert.Contains("shown=True colliders=TimedGeyser:True", Run("show TimedGeyser"));
+        Assert.Contains("shown=True flipX=False colliders=TimedGeyser:True", Run("show TimedGeyser"));
 
         Assert.True(Find("Geyser1").activeSelf);
         Assert.False(Find("Geyser2").activeSelf);
