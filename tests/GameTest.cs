@@ -5,8 +5,8 @@ using Xunit;
 
 /// <summary>
 /// Each test loads its scene fresh through the example host, from this static state: normal time,
-/// movement enabled and no stored preferences. The music object and BackgroundMusic.created stay
-/// from the first scene load of the run.
+/// movement enabled, no stored preferences and the desktop platform. The music object and
+/// BackgroundMusic.created stay from the first scene load of the run.
 /// </summary>
 public abstract class GameTest
 {
@@ -15,6 +15,7 @@ public abstract class GameTest
         Time.timeScale = 1f;
         PlayerMovement.isMovementEnabled = true;
         PlayerPrefs.DeleteAll();
+        Application.platform = RuntimePlatform.LinuxPlayer;
     }
 
     protected static string Load(string scene = "Level 1")

@@ -26,6 +26,25 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
+    public void OnAndroidTheButtonsWalkUntilReleasedOrPressedAgainAndJump()
+    {
+        Application.platform = RuntimePlatform.Android;
+        Load();
+        Run("call InputManager.OnRightPress", "wait 30");
+        Assert.Equal(5f, Body.velocity.x);
+        Assert.InRange(Movement.transform.position.x, 2.4f, 2.6f);
+        Run("call InputManager.OnRightRelease", "wait 2");
+        Assert.Equal(0f, Body.velocity.x);
+        Run("call InputManager.OnLeftPress", "wait 5", "call InputManager.OnLeftPress", "wait 2");
+        Assert.Equal(0f, Body.velocity.x);
+        // The keyboard is off: Space does not jump, the button does.
+        Run("Space");
+        Assert.Equal(0f, Body.velocity.y);
+        Run("call InputManager.OnJump");
+        Assert.Equal(10f, Body.velocity.y, 1);
+    }
+
+    [Fact]
     public void JumpOnlyFromTheGroundThenFloatDown()
     {
         Load();

@@ -196,10 +196,8 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static RuntimePlatform platform
-        {
-            get { return RuntimePlatform.LinuxPlayer; }
-        }
+        // Set by the host before the first scene loads.
+        public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
     }
 
     /// <summary>
