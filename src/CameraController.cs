@@ -196,8 +196,11 @@ public class CameraController : MonoBehaviour
     public void ZoomOutCameraToWorldBounds()
     {
         shouldZoomOutCamera = true;
-        // Starts the zoom from wherever the camera is now.
+        // Starts the zoom from wherever the camera is now, at its current size, with the shake's
+        // tilt cleared.
         baseCameraPosition = Camera.main.transform.position;
+        baseCameraOrthoSize = Camera.main.orthographicSize;
+        Camera.main.transform.rotation = Quaternion.identity;
     }
 
     private void UpdateCameraZoom()

@@ -17,13 +17,15 @@ public class Destroy : MonoBehaviour
     {
         if (collision.collider.gameObject.CompareTag("Player")) 
         {   
+                // A timer from an earlier contact must not show the door while it is touched.
+                StopCoroutine("DoorTimer");
                 Door.SetActive(false);
         }
     }
 
     void OnCollisionExit2D(Collision2D collision)
     {
-        // Runs on any exit; each exit starts a further timer, and timers are never cancelled.
+        // Runs on any exit; the player touching the switch again cancels the timers.
         StartCoroutine("DoorTimer");
     }
 

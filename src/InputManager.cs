@@ -101,7 +101,10 @@ public class InputManager : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.Escape)) // (Keyboard) Pause/Resume
         {
-            OnPause();
+            if (pausePanel.activeSelf)
+                OnResume();
+            else
+                OnPause();
         }
 
         HandlePlayerFormChange();

@@ -121,7 +121,7 @@ public class PlayerController : MonoBehaviour
     public void CycleColor() 
     {
         // Started by name so the string matches the method. Rapid presses can run several of these
-        // coroutines at once, each stopping the previous fade.
+        // coroutines at once; each stops the previous fade before starting its own.
         StartCoroutine("CycleColorCoroutine");
     }
 
@@ -174,7 +174,11 @@ public class PlayerController : MonoBehaviour
         inkMan.layer = currentLayer;
         bounceMan.layer = currentLayer;
 
-        // Start fadeToWhite
+        // Start fadeToWhite, stopping one that another cycle started during the delay above
+        if (fadeToWhiteCoroutine != null)
+        {
+            StopCoroutine(fadeToWhiteCoroutine);
+        }
         fadeToWhiteCoroutine = FadeToWhite();
         StartCoroutine(fadeToWhiteCoroutine);
     } 
@@ -341,10 +345,11 @@ public class PlayerController : MonoBehaviour
             colorList.Add(color);
         }
 
+        // THIS IS UGLY, BUT MAKES IT WORK
+        // The mask becomes its layer index before the check, as the list holds indices.
+        colorLayer = (int) Mathf.Log((int) colorLayer, 2);
         if(!colorLayerList.Contains(colorLayer))
         {
-            // THIS IS UGLY, BUT MAKES IT WORK
-            colorLayer = (int) Mathf.Log((int) colorLayer, 2);
             colorLayerList.Add(colorLayer);
         }
     }

@@ -213,7 +213,7 @@ public class PlayerMovement : MonoBehaviour
     /// </summary>
     public void HandleSlam()
     {
-        if (!HasSlammed() && canSlam)
+        if (!isGrounded && !HasSlammed() && canSlam)
         {
             var tmpV = rb.velocity;
 

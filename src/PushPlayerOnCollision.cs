@@ -46,7 +46,7 @@ public class PushPlayerOnCollision : MonoBehaviour
         GameObject player = collision.gameObject;
         if (player.CompareTag("Player") && !isPushing)
         {
-            PlayerMovement pm = player.GetComponent<PlayerMovement>();
+            PlayerMovement pm = player.GetComponentInParent<PlayerMovement>();
             // Dead players are never pushed.
             if (pm && pm.IsDead())
                 return;
@@ -72,10 +72,10 @@ public class PushPlayerOnCollision : MonoBehaviour
         }
         // Zeroing velocity first makes the knockback the same strength whatever the player was
         // doing.
-        player.GetComponent<PlayerMovement>().GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+        player.GetComponentInParent<PlayerMovement>().GetComponent<Rigidbody2D>().velocity = Vector2.zero;
         // Static flag, so this disables movement for every PlayerMovement, not just this player.
         PlayerMovement.isMovementEnabled = false; 
-        player.GetComponent<Rigidbody2D>().AddForce(dir * force);
+        player.GetComponentInParent<Rigidbody2D>().AddForce(dir * force);
         Camera.main.GetComponent<CameraController>().AddTrauma(this.pushTrauma);
         StartCoroutine(PlayPushParticleEffects(player.transform));
         yield return new WaitForSeconds(pushBackDisabledMovementDuration);
@@ -84,16 +84,17 @@ public class PushPlayerOnCollision : MonoBehaviour
     }
 
     /// <summary>
-    /// Rotates the child particle system to face the pushed object; an object straight to this
-    /// one's right gives angle 0.
+    /// Rotates the child particle system to face the pushed object; an object straight to the
+    /// right gives angle 0.
     /// </summary>
     IEnumerator PlayPushParticleEffects(Transform objectBeingPushed)
     {
         
         // calculate direction from this object to the object being pushed 
         var distance = (objectBeingPushed.position - transform.position).normalized;
-        // get angle between this object's right axis and the calculated direction 
-        var angle = Vector2.SignedAngle(transform.right, distance);
+        // get angle between the world's right axis and the calculated direction, as the angles
+        // below are set in world space
+        var angle = Vector2.SignedAngle(Vector2.right, distance);
         // rotate the particle effects 
         var angles = new Vector3(0, 0 , angle);
         pushbackParticleEffects.transform.eulerAngles = angles;

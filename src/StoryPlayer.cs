@@ -18,16 +18,19 @@ public class StoryPlayer : MonoBehaviour
 
     void Start()
     {
-        // Throws on an empty array, even though StartPlayStory checks for that case.
-        image.sprite = sprites[spriteIndex];
+        if (sprites.Length > 0)
+        {
+            image.sprite = sprites[spriteIndex];
+        }
     }
 
     public void StartPlayStory()
     {
          if (sprites.Length > 0)
         {
-            // Started by name, so the method name must stay "PlayStory"; a second call runs a
-            // parallel sequence.
+            // Started by name, so the method name must stay "PlayStory"; a second call starts the
+            // sequence over.
+            StopCoroutine("PlayStory");
             StartCoroutine("PlayStory");
         }
     }

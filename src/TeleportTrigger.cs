@@ -15,7 +15,6 @@ public class TeleportTrigger : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D other)
     {
-        // Exit is never handled here, so only Enter has any effect.
         if (type != TriggerType.Enter)
             return;
 
@@ -25,5 +24,12 @@ public class TeleportTrigger : MonoBehaviour
             // root.
             other.transform.position = teleportTo.position;
         }
+    }
+
+    void OnTriggerExit2D(Collider2D other)
+    {
+        // The Exit type teleports the player as it leaves the trigger.
+        if (type == TriggerType.Exit && other.gameObject.CompareTag("Player"))
+            other.transform.position = teleportTo.position;
     }
 }

@@ -66,6 +66,16 @@ public class LevelTests : GameTest
         Assert.True(PlayerMovement.isMovementEnabled);
         Assert.False(particles.isPlaying);
         Assert.Null(GameObject.Find("PushBackSound(Clone)"));
+
+        // A Player-tagged collider on a child of the form knocks the form away too.
+        GameObject feet = new GameObject("Feet");
+        feet.tag = "Player";
+        feet.transform.SetParent(Movement.transform);
+        feet.transform.localPosition = new Vector3(1.5f, 0, 0);
+        feet.AddComponent<BoxCollider2D>().isTrigger = true;
+        Run("move InkMan 18.9 0.5", "wait 2");
+        Assert.True(Body.velocity.x < -5f);
+        Assert.False(PlayerMovement.isMovementEnabled);
     }
 
     [Fact]
@@ -139,6 +149,11 @@ public class LevelTests : GameTest
         Assert.False(Find("Door").activeSelf);
         Run("move InkMan 44 0.5", "wait 150");
         Assert.False(Find("Door").activeSelf);
+        // Touching it again before the delay runs out keeps the door hidden.
+        Run("move InkMan 47 1.2", "wait 60");
+        Assert.False(Find("Door").activeSelf);
+        Run("move InkMan 45 0.5", "wait 150");
+        Assert.False(Find("Door").activeSelf);
         Run("wait 40");
         Assert.True(Find("Door").activeSelf);
     }
@@ -149,6 +164,14 @@ public class LevelTests : GameTest
         Load();
         Run("move InkMan 52 0.5", "RightArrow 2");
         Assert.InRange(Movement.transform.position.x, 58f, 58.2f);
+
+        // The Exit type teleports on leaving, not on entering.
+        typeof(TeleportTrigger).GetField("type", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+            .SetValue(Find("Teleport").GetComponent<TeleportTrigger>(), TeleportTrigger.TriggerType.Exit);
+        Run("move InkMan 52 0.5", "wait 2");
+        Assert.InRange(Movement.transform.position.x, 52f, 52.2f);
+        Run("move InkMan 50 0.5", "wait 2");
+        Assert.Equal(58f, Movement.transform.position.x, 1);
     }
 
     [Fact]

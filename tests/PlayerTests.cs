@@ -68,7 +68,7 @@ public class PlayerTests : GameTest
     public void SlamOncePerAirtimeWithTraumaSoundAndEffect()
     {
         Load();
-        Run("LeftShift", "wait 40", "move BounceMan 2 60", "Space");
+        Run("LeftShift", "wait 40", "move BounceMan 2 60", "wait 1", "Space");
         Assert.Equal(-75f, Body.velocity.y, 1);
         GameObject slamEffect = Find("Player/BounceMan/SlamEffect");
         Assert.Equal(1, slamEffect.GetComponent<AudioSource>().playCount);
@@ -78,7 +78,7 @@ public class PlayerTests : GameTest
 
         Run("wait 30", "Space");
         Assert.True(Body.velocity.y < -75f);
-        Run("wait 60", "Space");
+        Run("wait 60", "move BounceMan 2 60", "wait 1", "Space");
         Assert.Equal(2, slamEffect.GetComponent<AudioSource>().playCount);
     }
 
@@ -114,7 +114,8 @@ public class PlayerTests : GameTest
         Assert.Equal(Color.white, Player.GetCurrentColor());
         Assert.False(Find("Canvas/CycleColorsButton").activeSelf);
 
-        Run("move InkMan 4 0.5", "wait 2", "move InkMan 6 0.5", "wait 2", "move InkMan 6 0.5", "wait 2");
+        // Red is taken twice, blue after it.
+        Run("move InkMan 4 0.5", "wait 2", "move InkMan 2 0.5", "wait 2", "move InkMan 4 0.5", "wait 2", "move InkMan 6 0.5", "wait 2");
         Assert.True(Find("Canvas/CycleColorsButton").activeSelf);
         Run("LeftControl", "wait 20");
         Assert.Equal(Color.red, inkMan.GetComponent<SpriteRenderer>().color);
@@ -125,8 +126,12 @@ public class PlayerTests : GameTest
         Assert.Equal(Color.red, Player.GetCurrentColor());
         Run("LeftControl", "wait 20");
         Assert.Equal(Color.blue, inkMan.GetComponent<SpriteRenderer>().color);
+        Assert.Equal(LayerMask.NameToLayer("Blue"), inkMan.layer);
 
-        Run("wait 760");
+        // Two quick presses leave one fade, which a later press replaces.
+        Run("LeftControl", "LeftControl", "wait 300", "LeftControl", "wait 470");
+        Assert.Equal(Color.red, Player.GetCurrentColor());
+        Run("wait 330");
         Assert.Equal(Color.white, Player.GetCurrentColor());
         Assert.Equal(Color.white, inkMan.GetComponent<SpriteRenderer>().color);
         Assert.Equal(LayerMask.NameToLayer("White"), inkMan.layer);

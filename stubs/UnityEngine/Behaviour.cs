@@ -32,7 +32,15 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName, object value = null)
         {
-            return StartCoroutine((IEnumerator)Send(methodName, value));
+            Coroutine coroutine = StartCoroutine((IEnumerator)Send(methodName, value));
+            coroutine.methodName = methodName;
+            return coroutine;
+        }
+
+        // Stops the coroutines started by this name.
+        public void StopCoroutine(string methodName)
+        {
+            coroutines.RemoveAll(c => c.methodName == methodName);
         }
 
         public void StopCoroutine(IEnumerator routine)
@@ -73,6 +81,7 @@ namespace UnityEngine
     public class Coroutine
     {
         internal IEnumerator routine;
+        internal string methodName;
         int yieldedFrame;
         double resumeAt;
 

@@ -19,6 +19,7 @@ namespace UnityEngine
         public static Vector2 zero { get { return new Vector2(0, 0); } }
         public static Vector2 up { get { return new Vector2(0, 1); } }
         public static Vector2 down { get { return new Vector2(0, -1); } }
+        public static Vector2 right { get { return new Vector2(1, 0); } }
 
         public float magnitude
         {
