@@ -14,7 +14,7 @@ public class PickupCounter : MonoBehaviour
     public int secretCounter = 0;
     private int coinTotal;
     private int secretTotal;
-    private Text cointCounterText;
+    private Text coinCounterText;
     private Text secretCounterText;
 
     // Start is called before the first frame update
@@ -30,7 +30,7 @@ public class PickupCounter : MonoBehaviour
         
         GameObject canvasGameObject = GameObject.Find("Canvas");
         // Null if the path is missing, and the text update would then throw.
-        cointCounterText = (canvasGameObject.transform.Find("Counters/Coin/CoinCounter"))?.GetComponent<Text>();
+        coinCounterText = (canvasGameObject.transform.Find("Counters/Coin/CoinCounter"))?.GetComponent<Text>();
         secretCounterText = (canvasGameObject.transform.Find("Counters/Secret/SecretCounter"))?.GetComponent<Text>();
 
         UpdateCoinCounter();
@@ -70,7 +70,7 @@ public class PickupCounter : MonoBehaviour
 
     private void UpdateCoinCounter()
     {
-        cointCounterText.text = $"{coinCounter}/{coinTotal}";
+        coinCounterText.text = $"{coinCounter}/{coinTotal}";
     }
 
     private void UpdateSecretCounter()

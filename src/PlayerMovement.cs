@@ -33,7 +33,7 @@ public class PlayerMovement : MonoBehaviour
     private CircleCollider2D circleCollider;
     private SpriteRenderer sr;
     private bool isGrounded;
-    private bool hasAlreadySlamed;
+    private bool hasAlreadySlammed;
     private LayerMask groundLayers;
     private bool isDead;
 
@@ -239,7 +239,7 @@ public class PlayerMovement : MonoBehaviour
             slamEffectSound.Play();
             slamEffect.Play();
             // This is cleared only by CheckGrounded when it finds ground.
-            hasAlreadySlamed = true;
+            hasAlreadySlammed = true;
 
             StartCoroutine("SlamDelay");
         }
@@ -306,7 +306,7 @@ public class PlayerMovement : MonoBehaviour
             {
                 isGrounded = true;
                 // Landing makes the slam available again.
-                hasAlreadySlamed = false;
+                hasAlreadySlammed = false;
                 break;
             }
         }
@@ -316,7 +316,7 @@ public class PlayerMovement : MonoBehaviour
 
     public bool HasSlammed()
     {
-        return hasAlreadySlamed;
+        return hasAlreadySlammed;
     }
 
     public GameObject deathAudioPrefab;
