@@ -81,7 +81,7 @@ public class PlayerController : MonoBehaviour
         particleSystemMain.startColor = currentColor;
 
         // Set Ink player baseline layer
-        int currentLayer = (int)colorLayerList[colorIndex];
+        int currentLayer = colorLayerList[colorIndex];
         inkMan.layer = currentLayer;
         bounceMan.layer = currentLayer;
 
@@ -170,7 +170,7 @@ public class PlayerController : MonoBehaviour
         particleSystemMain.startColor = currentColor;
 
         // Set layer
-        int currentLayer = (int)colorLayerList[colorIndex];
+        int currentLayer = colorLayerList[colorIndex];
         inkMan.layer = currentLayer;
         bounceMan.layer = currentLayer;
 
@@ -235,7 +235,7 @@ public class PlayerController : MonoBehaviour
         particleSystemMain = bounceMan.transform.Find("SlamEffect").GetComponent<ParticleSystem>().main;
         particleSystemMain.startColor = currentWhite;
 
-        int whiteLayer = (int)colorLayerList[0];
+        int whiteLayer = colorLayerList[0];
         inkMan.layer = whiteLayer;
         bounceMan.layer = whiteLayer;
 
@@ -347,7 +347,7 @@ public class PlayerController : MonoBehaviour
 
         // THIS IS UGLY, BUT MAKES IT WORK
         // The mask becomes its layer index before the check, as the list holds indices.
-        colorLayer = (int) Mathf.Log((int) colorLayer, 2);
+        colorLayer = (int) Mathf.Log(colorLayer, 2);
         if(!colorLayerList.Contains(colorLayer))
         {
             colorLayerList.Add(colorLayer);

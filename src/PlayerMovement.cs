@@ -134,13 +134,11 @@ public class PlayerMovement : MonoBehaviour
         }
         else if (form == PlayerController.Form.Bounceman)
         {
-            int x = 0;
-
             if (directionX == 0)
             {
                 // With no input Bounceman's horizontal speed drops to zero at once instead of
                 // sliding.
-                rb.velocity = new Vector2(x, rb.velocity.y);
+                rb.velocity = new Vector2(0, rb.velocity.y);
                 return;
             }
 
@@ -282,12 +280,12 @@ public class PlayerMovement : MonoBehaviour
         switch (form)
         {
             case PlayerController.Form.Inkman:
-                Physics2D.BoxCast((Vector2)transform.position, (Vector2)boxCollider.bounds.size, 0f, Vector2.down, filter, results, castDistance);
-                Physics2D.BoxCast((Vector2)transform.position, (Vector2)boxCollider.bounds.size, 0f, Vector2.down, noFilter, noFilterResults, castDistance);
+                Physics2D.BoxCast(transform.position, boxCollider.bounds.size, 0f, Vector2.down, filter, results, castDistance);
+                Physics2D.BoxCast(transform.position, boxCollider.bounds.size, 0f, Vector2.down, noFilter, noFilterResults, castDistance);
                 break;
             case PlayerController.Form.Bounceman:
-                Physics2D.CircleCast((Vector2)transform.position, circleCollider.radius, Vector2.down, filter, results, castDistance);
-                Physics2D.CircleCast((Vector2)transform.position, circleCollider.radius, Vector2.down, noFilter, noFilterResults, castDistance);
+                Physics2D.CircleCast(transform.position, circleCollider.radius, Vector2.down, filter, results, castDistance);
+                Physics2D.CircleCast(transform.position, circleCollider.radius, Vector2.down, noFilter, noFilterResults, castDistance);
                 break;
         }
 
