@@ -213,7 +213,7 @@ public class PlayerMovement : MonoBehaviour
     {
         if (!isGrounded && !HasSlammed() && canSlam)
         {
-            var tmpV = rb.velocity;
+            var velocityBeforeSlam = rb.velocity;
 
             // Vertical speed is cleared so that each slam gives the same downward push whether the
             // body was rising or falling.
@@ -225,7 +225,7 @@ public class PlayerMovement : MonoBehaviour
 
             // When the body is near the top of its arc, |vy| at or below 2 by default, the push is
             // 1.5 times bigger, e.g. 50 becomes 75.
-            if (Mathf.Abs(tmpV.y) <= extraSlamVelocityYValue)
+            if (Mathf.Abs(velocityBeforeSlam.y) <= extraSlamVelocityYValue)
             {
                 rb.AddForce(Vector2.down * slamForce * extraSlamForceModifier, ForceMode2D.Impulse);
             }

@@ -50,9 +50,9 @@ public class PushPlayerOnCollision : MonoBehaviour
             // Dead players are never pushed.
             if (pm && pm.IsDead())
                 return;
-            Color col = collision.gameObject.GetComponentInParent<PlayerController>().GetCurrentColor();
+            Color playerColor = collision.gameObject.GetComponentInParent<PlayerController>().GetCurrentColor();
             // Exact Color equality, so matching colours must be identical in every channel.
-            if (currentColor != col)
+            if (currentColor != playerColor)
             {
                 Vector2 dir = player.transform.position - transform.position;
                 dir.Normalize();
@@ -91,10 +91,10 @@ public class PushPlayerOnCollision : MonoBehaviour
     {
         
         // calculate direction from this object to the object being pushed 
-        var distance = (objectBeingPushed.position - transform.position).normalized;
+        var direction = (objectBeingPushed.position - transform.position).normalized;
         // get angle between the world's right axis and the calculated direction, as the angles
         // below are set in world space
-        var angle = Vector2.SignedAngle(Vector2.right, distance);
+        var angle = Vector2.SignedAngle(Vector2.right, direction);
         // rotate the particle effects 
         var angles = new Vector3(0, 0 , angle);
         pushbackParticleEffects.transform.eulerAngles = angles;
