@@ -17,11 +17,11 @@ public class BoostPlayerOnCollision : MonoBehaviour
 
     void OnCollisionEnter2D(Collision2D collision)
     {
-        GameObject gameObject = collision.gameObject;
+        GameObject collidingObject = collision.gameObject;
         ContactPoint2D[] contactPoints = collision.contacts;
         bool playerIsOnTop = false;
         
-        if (gameObject.CompareTag("Player"))
+        if (collidingObject.CompareTag("Player"))
         {
             // The colour must match exactly, including alpha.
             Color playerColor = collision.gameObject.GetComponentInParent<PlayerController>().GetCurrentColor();

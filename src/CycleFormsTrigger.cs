@@ -10,11 +10,11 @@ public class CycleFormsTrigger : MonoBehaviour
     
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        GameObject gameObject = collision.gameObject;
+        GameObject collidingObject = collision.gameObject;
         
-        if (gameObject.CompareTag("Player") && !hasSwitchedForms)
+        if (collidingObject.CompareTag("Player") && !hasSwitchedForms)
         {
-            gameObject.GetComponentInParent<PlayerController>().ChangeForm(formToSwitchTo);
+            collidingObject.GetComponentInParent<PlayerController>().ChangeForm(formToSwitchTo);
             hasSwitchedForms = true;
         }
     }

@@ -17,10 +17,10 @@ public class GeyserButton : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        GameObject gameObject = collision.gameObject;
+        GameObject collidingObject = collision.gameObject;
         
         // Only enemies press the button; the player does not.
-        if (gameObject.CompareTag("Enemy"))
+        if (collidingObject.CompareTag("Enemy"))
         {
             if (numTimesPressed == 0)
             {

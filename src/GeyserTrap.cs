@@ -51,11 +51,11 @@ public class GeyserTrap : MonoBehaviour
     
     private void OnCollisionEnter2D(Collision2D collision)
     {
-        GameObject gameObject = collision.gameObject;
+        GameObject collidingObject = collision.gameObject;
         
-        if (gameObject.CompareTag("Player"))
+        if (collidingObject.CompareTag("Player"))
         {
-            gameObject.GetComponent<PlayerMovement>().Die();
+            collidingObject.GetComponent<PlayerMovement>().Die();
         }
     }
 }

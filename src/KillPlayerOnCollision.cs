@@ -12,11 +12,11 @@ public class KillPlayerOnCollision : MonoBehaviour
 
     void OnCollisionEnter2D(Collision2D collision)
     {
-        GameObject gameObject = collision.gameObject;
+        GameObject collidingObject = collision.gameObject;
 
-        if (gameObject.CompareTag("Player"))
+        if (collidingObject.CompareTag("Player"))
         {
-            PlayerMovement player = gameObject.GetComponent<PlayerMovement>();
+            PlayerMovement player = collidingObject.GetComponent<PlayerMovement>();
 
             // Skips players who are already dead, so a second hit adds neither trauma nor a second
             // death.
