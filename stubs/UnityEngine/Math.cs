@@ -72,7 +72,6 @@ namespace UnityEngine
         }
 
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
-        public static Vector3 right { get { return new Vector3(1, 0, 0); } }
 
         public Vector3 normalized
         {
@@ -111,12 +110,6 @@ namespace UnityEngine
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
             return new Quaternion { angle = a.angle + b.angle };
-        }
-
-        public static Vector3 operator *(Quaternion q, Vector3 v)
-        {
-            float radians = q.angle * MathF.PI / 180f;
-            return new Vector3(v.x * MathF.Cos(radians) - v.y * MathF.Sin(radians), v.x * MathF.Sin(radians) + v.y * MathF.Cos(radians), v.z);
         }
     }
 
